@@ -59,6 +59,10 @@ namespace NexusExpInputReport
             log("Generating sample descriptor file...");
             GenerateSampleDesciptorFile( reportData );
 
+            // Write the host's report file
+            log("Generating cover page...");
+            GenerateCoverPage( reportData );
+
             // The launch comes only after both files exist, because the arguments point the tool
             // at the descriptor file.
             if ( properties.LaunchNexus && File.Exists(properties.NexusExePath) )
