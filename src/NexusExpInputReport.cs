@@ -374,9 +374,9 @@ namespace NexusExpInputReport
         private string GetNexusDescripterFilePath()
         {
             int pos = reportData.Filename.LastIndexOf(".");
-            // Example: "C:\data\Run1.csv" gives "C:\data\Run1_nexus_input.txt". It shares the base
-            // name with the input file but has no "_0".
-            return reportData.Filename.Substring(0,pos) + properties.FinalReportFileSuffix + ".txt";
+            // Example: "C:\data\Run1.csv" with suffix "_nexus_descriptor" gives
+            // "C:\data\Run1_nexus_descriptor.txt", beside the input file "C:\data\Run1_nexus_input_0.txt".
+            return reportData.Filename.Substring(0,pos) + properties.NexusDescriptorFileSuffix + ".txt";
         }
 
         private string GetReportName()
