@@ -202,7 +202,7 @@ namespace NexusExpInputReport
                 contentstr+="BSGX Version\tUnknown\n";
                 // Only today's date is formatted. "m:s" are minute and second placeholders, and
                 // "AM" is written as literal text.
-                contentstr+="Report Date\t"+System.DateTime.Today.ToString("MM-dd-yyyy m:s AM") + "\n";
+                contentstr+="Report Date\t"+System.DateTime.Today.ToString("MM-dd-yyyy m:s 'AM'") + "\n";
                 contentstr+="Content\t" + getManifestName(reportData) + "\n";
                 contentstr+="Num Samples\t" + reportData.NumberOfSamples + "\n";
                 writer.WriteLine(contentstr);
