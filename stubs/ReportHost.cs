@@ -39,11 +39,19 @@ namespace ReportHost
         }
 
         /// <summary>
+        /// The plug-in folder under a startup folder.
+        /// </summary>
+        public static string PluginFolder(string startupFolder)
+        {
+            return Path.Combine(startupFolder, "Modules", "BSGX", "ReportPlugins", "EvmeNiaReportLibrary");
+        }
+
+        /// <summary>
         /// Creates the report plug-in found in the plug-in folder under the startup folder.
         /// </summary>
         public static ReportPluginGX LoadPlugin()
         {
-            string folder = Path.Combine(Application.StartupPath, "Modules", "BSGX", "ReportPlugins", "EvmeNiaReportLibrary");
+            string folder = PluginFolder(Application.StartupPath);
             foreach (string dll in Directory.GetFiles(folder, "*.dll"))
             {
                 foreach (Type type in Assembly.LoadFrom(dll).GetTypes())

@@ -17,7 +17,7 @@ namespace NexusExpInputReport.Tests
     public class ReportTests : IDisposable
     {
         private const string Manifest = "HumanHT-12_V3_0_R2_11283641_A.bgx";
-        private static readonly string PluginFolder = Path.Combine(Application.StartupPath, "Modules", "BSGX", "ReportPlugins", "EvmeNiaReportLibrary");
+        private static readonly string PluginFolder = Host.PluginFolder(Application.StartupPath);
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), "nexus-tests-" + Guid.NewGuid().ToString("N"));
         private readonly Dictionary<string, object> changed = new Dictionary<string, object>();
@@ -84,7 +84,7 @@ namespace NexusExpInputReport.Tests
         /// <summary>Runs the host stand-in in a folder of its own, with the given settings file beside the plug-in.</summary>
         private int RunHost(string config, out string output)
         {
-            string plugins = Path.Combine(folder, "Modules", "BSGX", "ReportPlugins", "EvmeNiaReportLibrary");
+            string plugins = Host.PluginFolder(folder);
             Directory.CreateDirectory(plugins);
             File.Copy(Path.Combine(Application.StartupPath, "ReportHost.exe"), Path.Combine(folder, "ReportHost.exe"));
             File.Copy(Path.Combine(PluginFolder, "NexusExpInputReport.dll"), Path.Combine(plugins, "NexusExpInputReport.dll"));
