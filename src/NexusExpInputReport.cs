@@ -242,11 +242,11 @@ namespace NexusExpInputReport
 
                     for (int iaSamples = 0; iaSamples < reportData.NumberOfSamples; iaSamples++)
                     {
-                        if(sigData != null)
+                        if(sigData[iaSamples] != null)
                         {
                             line += sigData[iaSamples][iaRows]+"\t";
                         }
-                        if(detPvalData != null)
+                        if(detPvalData[iaSamples] != null)
                         {
                             line += detPvalData[iaSamples][iaRows]+"\t";
                         }

@@ -64,10 +64,10 @@ namespace NexusExpInputReport.Tests
         }
 
         /// <summary>Runs a report on a two-sample table; returns the report file's path without its extension.</summary>
-        private string Report(string manifest = Manifest)
+        private string Report(string manifest = Manifest, string table = null)
         {
             if (!changed.ContainsKey("LaunchNexus")) Set("LaunchNexus", false);
-            plugin.GenerateReport(new ReportInformation(Path.Combine(folder, "Run1.csv"), manifest, new TableFile(Host.TableName, WriteTable())));
+            plugin.GenerateReport(new ReportInformation(Path.Combine(folder, "Run1.csv"), manifest, new TableFile(Host.TableName, table ?? WriteTable())));
             return Path.Combine(folder, "Run1");
         }
 
@@ -162,6 +162,10 @@ namespace NexusExpInputReport.Tests
                 "TargetID\tProbeID\tA1:AVG_Signal\tA1:Detection Pval\tB2:AVG_Signal\tB2:Detection Pval",
                 "GAPDH\tILMN_1\t10452.5\t0\t9876.25\t0.01\t",
                 "XIST\tILMN_2\t95.5\t0.5\t4021.75\t0\t" }, File.ReadAllLines(Report() + "_nexus_input_0.txt"));
+            // A sub column absent from the table is left out of each row.
+            string table = Path.Combine(folder, "signal.txt");
+            File.WriteAllLines(table, new[] { "TargetID\tPROBE_ID\tA1.AVG_Signal", "GAPDH\tILMN_1\t10452.5" });
+            Assert.Equal("GAPDH\tILMN_1\t10452.5\t", File.ReadAllLines(Report(Manifest, table) + "_nexus_input_0.txt")[8]);
         }
 
         [Theory]
