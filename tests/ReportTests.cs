@@ -63,7 +63,7 @@ namespace NexusExpInputReport.Tests
             return table;
         }
 
-        /// <summary>Runs a report on a two-sample table; returns the report file's path without its extension.</summary>
+        /// <summary>Runs a report on the given table, or a two-sample one; returns the report file's path without its extension.</summary>
         private string Report(string manifest = Manifest, string table = null)
         {
             if (!changed.ContainsKey("LaunchNexus")) Set("LaunchNexus", false);
