@@ -214,12 +214,12 @@ namespace NexusExpInputReport
 
                 head += "\tProbeID";
 
-                for (int iaB = 0; iaB < reportData.NumberOfSamples;iaB++)
+                for (int iaSamples = 0; iaSamples < reportData.NumberOfSamples;iaSamples++)
                 {
                     // Header columns alternate signal and p-value per sample, in the same order
                     // that each data row writes them below.
-                    head += "\t" + beadStudioTable.SuperColumnNames(tableName)[iaB] + ":" + "AVG_Signal";
-                    head += "\t" + beadStudioTable.SuperColumnNames(tableName)[iaB] + ":" + "Detection Pval";
+                    head += "\t" + beadStudioTable.SuperColumnNames(tableName)[iaSamples] + ":" + "AVG_Signal";
+                    head += "\t" + beadStudioTable.SuperColumnNames(tableName)[iaSamples] + ":" + "Detection Pval";
                 }
                 writer.WriteLine(head);
 
