@@ -399,7 +399,7 @@ namespace NexusExpInputReport
 
         #region ... Support Classes
 
-        [global::System.ComponentModel.Browsable(false)]
+        [Browsable(false)]
         public override string ToString()
         {
             return "I am an object of Type: " + this.GetType().FullName;
@@ -422,7 +422,7 @@ namespace NexusExpInputReport
         /// Gets the sample info filename suffix
         /// </summary>
         /// <returns>The sample info filename suffix</returns>
-        [global::System.ComponentModel.Browsable(false)]
+        [Browsable(false)]
         public string FilenameSuffixSampleInfo
         {
             get
@@ -435,7 +435,7 @@ namespace NexusExpInputReport
         /// Gets Author
         /// </summary>
         /// <returns>The value of the Author property</returns>
-        [global::System.ComponentModel.Browsable(false)]
+        [Browsable(false)]
         public override string Author
         {
             get
@@ -448,7 +448,7 @@ namespace NexusExpInputReport
         /// Gets CompanyName
         /// </summary>
         /// <returns>The value of the Company property</returns>
-        [global::System.ComponentModel.Browsable(false)]
+        [Browsable(false)]
         public override string Company
         {
             get
@@ -461,7 +461,7 @@ namespace NexusExpInputReport
         /// Gets Version
         /// </summary>
         /// <returns>The value of the Version property</returns>
-        [global::System.ComponentModel.Browsable(false)]
+        [Browsable(false)]
         public override string Version
         {
             get
@@ -474,7 +474,7 @@ namespace NexusExpInputReport
         /// Gets CreateDate
         /// </summary>
         /// <returns>The value of the CreateDate property</returns>
-        [global::System.ComponentModel.Browsable(false)]
+        [Browsable(false)]
         public override string CreateDate
         {
             get
